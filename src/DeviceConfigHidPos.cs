@@ -191,7 +191,7 @@ namespace evbelor
             }
 
             Dictionary<string, string> defaults = DeviceConfigFactory.DeviceTypeDefaults[DeviceType];
-            Dictionary<string, string[]> matchCodes = DeviceConfigFactory.DeviceTypeMatchCodes[DeviceType];
+            Dictionary<string, string> matchCodes = DeviceConfigFactory.DeviceTypeMatchCodes[DeviceType];
 
             bool compatable = true;
             compatable = compatable && IsCompatibleModelValue("hardware", modelData);

@@ -157,7 +157,7 @@ namespace evbelor
             // 
             // PluginConfigConverterControl
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
+            AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = System.Drawing.SystemColors.Window;
             Controls.Add(panel2);

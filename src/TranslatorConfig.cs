@@ -1,5 +1,4 @@
 using System;
-using evbelor.Logger;
 
 namespace evbelor
 {

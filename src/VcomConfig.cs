@@ -179,8 +179,9 @@ namespace evbelor {
 		protected List<string> OrganizeSections() {
 			var usedSectionNames = new List<string>();
 			foreach(var v in VComSections) {
-				string value = v.ModelData["section_name"];
-				if(usedSectionNames.Contains(value)) //there shouldn't be 2 sections with the same section names.  
+				string value;
+				v.ModelData.TryGetValue("section_name", out value);
+				if(value == null || usedSectionNames.Contains(value)) //there shouldn't be 2 sections with the same section names.  
 					v.ModelData["section_name"] = null;
 				else
 					usedSectionNames.Add(value);

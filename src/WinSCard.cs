@@ -18,6 +18,14 @@ namespace evbelor
     } 
 
     /// <summary>
+    /// Return codes of the WinSCard.dll functions.
+    /// </summary>
+    class WinSCard_Error
+    {
+        public const int SCARD_S_SUCCESS = 0;
+    }
+
+    /// <summary>
     /// WinSCard.dll wrappers.
     /// </summary>
     class WinSCard_Wrapper
