@@ -37,11 +37,11 @@ namespace evbelor
             _savedLogLevel = config.LogLevel;
 
             DataTable dt = new DataTable();
-            dt.Columns.Add("LogLevel");
+            dt.Columns.Add("LogLevel", typeof(uint));
             dt.Columns.Add("Description");
 
-            // Levels 0 to 4, each adding to the one below; the string values are converted by the
-            // binding.
+            // Levels 0 to 4, each adding to the one below; the values have the type of
+            // VcomConfig.LogLevel, so the bound level selects its item.
             dt.Rows.Add(0, "0 = Errors only");
             dt.Rows.Add(1, "1 = Errors and Warnings");
             dt.Rows.Add(2, "2 = Errors, Warnings and Information");

@@ -196,7 +196,7 @@ namespace evbelor
             // 
             // textServer
             // 
-            this.textServer.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Server", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.textServer.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Server", true));
             this.textServer.Location = new System.Drawing.Point(80, 7);
             this.textServer.MaxLength = 255;
             this.textServer.Name = "textServer";
@@ -217,7 +217,7 @@ namespace evbelor
             // 
             // textPort
             // 
-            this.textPort.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Port", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.textPort.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Port", true));
             this.textPort.Location = new System.Drawing.Point(80, 33);
             this.textPort.MaxLength = 255;
             this.textPort.Name = "textPort";
@@ -238,7 +238,7 @@ namespace evbelor
             // 
             // textChannel
             // 
-            this.textChannel.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Channel", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.textChannel.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Channel", true));
             this.textChannel.Location = new System.Drawing.Point(80, 7);
             this.textChannel.MaxLength = 255;
             this.textChannel.Name = "textChannel";
@@ -259,7 +259,7 @@ namespace evbelor
             // 
             // textHeartbeat
             // 
-            this.textHeartbeat.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Heartbeat", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.textHeartbeat.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.bindingSource, "Heartbeat", true));
             this.textHeartbeat.Location = new System.Drawing.Point(80, 33);
             this.textHeartbeat.MaxLength = 255;
             this.textHeartbeat.Name = "textHeartbeat";

@@ -216,7 +216,7 @@ namespace evbelor
             foreach (Control control in vcomSection.ConfigControls)
             {
                 TabPage tabPage = new TabPage(control.Text);
-                control.Dock = DockStyle.Fill;
+                tabPage.AutoScroll = true;
                 tabPage.Controls.Add(control);
                 tabControl.TabPages.Add(tabPage);
             }

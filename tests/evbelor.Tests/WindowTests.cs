@@ -80,9 +80,25 @@ namespace evbelor.Tests
             {
                 form.Show();
                 Assert.Equal(5, Find<Button>(form, "buttonCancel").ImageList.Images.Count);
+                Assert.Equal("0 = Errors only", Find<ComboBox>(form, "cbLogLevel").Text);
                 config.LogLevel = 3;
                 Find<Button>(form, "buttonCancel").PerformClick();
                 Assert.Equal(0u, config.LogLevel);
+            }
+        }
+
+        [Fact]
+        public void Network_editor_keeps_the_old_value_when_a_port_does_not_fit()
+        {
+            var network = (DeviceConfigNetwork)DeviceConfigFactory.CreateDeviceConfig(DeviceType.Network);
+            using (var form = new Form())
+            {
+                var control = (DeviceConfigNetworkControl)network.ConfigControls.Single();
+                Assert.Equal(DeviceConfig.ExtendedConfigDescription, control.Text);
+                form.Controls.Add(control);
+                form.Show();
+                Find<TextBox>(control, "textPort").Text = "70000";
+                Assert.Equal(10001, network.Port);
             }
         }
 
