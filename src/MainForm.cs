@@ -311,10 +311,9 @@ namespace evbelor
         {
             if (vcomSectionsBindingSource.Current != null)
             {
+                // CurrentChanged then shows the editors of the next section.
                 vcomSectionsBindingSource.RemoveCurrent();
                 _config.IsDirty = true;
-                showConfigControls(false);
-                updateControlStatus();
             }
         }
 
@@ -365,7 +364,6 @@ namespace evbelor
                     _hid2Service.Restart();
                 }
             }
-            dataGridView.Invalidate();
             return true;
         }
 
