@@ -271,7 +271,8 @@ namespace evbelor
         private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
         {
             // The picked device or feature is set on the section itself, as Mono's grid hands on
-            // the shown description instead of the type.
+            // the shown description instead of the type; the edit is then left without committing
+            // that description, which would fail and keep every other click out of the grid.
             VcomSection vcomSection = vcomSectionsBindingSource.Current as VcomSection;
             object item = ((ComboBox)sender).SelectedItem;
             if (vcomSection != null && item is IDeviceConfig)
@@ -281,6 +282,10 @@ namespace evbelor
             else if (vcomSection != null && item is IPluginConfig)
             {
                 vcomSection.PluginType = ((IPluginConfig)item).PluginType;
+            }
+            if (item is IDeviceConfig || item is IPluginConfig)
+            {
+                dataGridView.CancelEdit();
             }
         }
 
@@ -305,14 +310,20 @@ namespace evbelor
             vcomSection.PropertyChanged += new PropertyChangedEventHandler(vcomSection_PropertyChanged);
             vcomSectionsBindingSource.Add(vcomSection);
             vcomSectionsBindingSource.Position = vcomSectionsBindingSource.IndexOf(vcomSection);
+            // Mono's BindingSource does not raise CurrentChanged for the first item of an empty list.
+            showConfigControls(false);
+            updateControlStatus();
         }
 
         private void buttonRemove_Click(object sender, EventArgs e)
         {
             if (vcomSectionsBindingSource.Current != null)
             {
-                // CurrentChanged then shows the editors of the next section.
+                // CurrentChanged then shows the editors of the next section, which takes the removed
+                // one's place; Mono's grid would move one row beyond it.
+                int position = vcomSectionsBindingSource.Position;
                 vcomSectionsBindingSource.RemoveCurrent();
+                vcomSectionsBindingSource.Position = position;
                 _config.IsDirty = true;
             }
         }
@@ -348,6 +359,8 @@ namespace evbelor
         /// </summary>
         private bool save()
         {
+            // Pushes a pending grid value, such as a ticked Enabled box, to its section.
+            dataGridView.EndEdit();
             this.Validate();
             string validationMessage;
             if (!_config.Validate(out validationMessage))
@@ -369,6 +382,7 @@ namespace evbelor
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            dataGridView.EndEdit();
             if (_config.IsDirty)
             {
                 DialogResult result = MessageBox.Show(this, "The configuration has been changed. Save the changes?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);

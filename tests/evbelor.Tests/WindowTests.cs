@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using evbelor;
 using Xunit;
@@ -25,16 +26,11 @@ namespace evbelor.Tests
         [Fact]
         public void Main_window_shows_edits_and_saves_the_sections_and_restarts_the_service()
         {
-            // A folder of its own, with the template and the service's program, as the start command has.
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            File.Copy("h2sdev.xml", Path.Combine(folder, "h2sdev.xml"));
-            File.Copy("hid2ser.exe", Path.Combine(folder, "\\hid2ser.exe"));
+            string folder = RunFolder();
             File.WriteAllLines(Path.Combine(folder, "hid2ser.ini"), new[] {
                 "[hid2ser]", "1=COM3", "2=COM4,COM7",
                 "[1]", "create_always=true", "hardware=newland_bg", "hid_vid=0x1EAB", "hid_pid=0x0110", "translator=Arinc", "plugin_type=NfcBoarding", "plugin_args=ReaderName=X;Airport=ABC",
                 "[2]", "create_always=true", "server=localhost:10001", "settings=heartbeat=1500", "plugin_type=Concentrator", "plugin_args=target_port=COM7" });
-            Environment.CurrentDirectory = folder;
 
             using (var form = new MainForm())
             {
@@ -56,8 +52,9 @@ namespace evbelor.Tests
                 Assert.Equal(new[] { "Extended Configuration", "Feature Configuration" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
                 ((DeviceConfigNetwork)added.DeviceConfig).Server = "scanner.local";
 
-                grid.CurrentCell = grid.Rows[1].Cells[1];
+                grid.CurrentCell = grid.Rows[0].Cells[1];
                 Find<Button>(form, "buttonRemove").PerformClick();
+                Assert.Equal("COM4", ((VcomSection)((BindingSource)grid.DataSource).Current).ComPort);
                 Find<Button>(form, "buttonSave").PerformClick();
                 Assert.True(new Hid2Service().Running);
             }
@@ -65,10 +62,57 @@ namespace evbelor.Tests
             using (var form = new MainForm())
             {
                 var sections = ((BindingSource)Find<DataGridView>(form, "dataGridView").DataSource).Cast<VcomSection>().ToArray();
-                Assert.Equal(new[] { "COM3", "COM1" }, sections.Select(s => s.ComPort).ToArray());
+                Assert.Equal(new[] { "COM4", "COM1" }, sections.Select(s => s.ComPort).ToArray());
                 Assert.Equal(PluginType.Converter, sections[1].PluginType);
                 Assert.Equal("scanner.local:10001 [Channel 0]", sections[1].DeviceConfigDesc);
             }
+            new Hid2Service().Stop();
+        }
+
+        /// <summary>
+        /// A folder of its own, with the template and the service's program, as the start command has;
+        /// it becomes the working directory.
+        /// </summary>
+        static string RunFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.Copy("h2sdev.xml", Path.Combine(folder, "h2sdev.xml"));
+            File.Copy("hid2ser.exe", Path.Combine(folder, "\\hid2ser.exe"));
+            Environment.CurrentDirectory = folder;
+            return folder;
+        }
+
+        [Fact]
+        public void Main_window_grid_edits_the_first_added_section_leaves_a_pick_and_saves_a_pending_tick()
+        {
+            string folder = RunFolder();
+            using (var form = new MainForm())
+            {
+                form.Show();
+                var grid = Find<DataGridView>(form, "dataGridView");
+                Find<Button>(form, "buttonAdd").PerformClick();
+                Assert.True(Find<Button>(form, "buttonRemove").Enabled);
+
+                // A device picked in the grid's combo box, as the drop-down list hands it on.
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                grid.BeginEdit(false);
+                var combo = (ComboBox)grid.EditingControl;
+                combo.SelectedItem = combo.Items.Cast<IDeviceConfig>().Single(c => c.DeviceType == DeviceType.Network);
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+                Application.DoEvents();
+                Assert.False(grid.IsCurrentCellInEditMode);
+                Assert.Equal(DeviceConfig.ExtendedConfigDescription, Find<TabControl>(form, "tabControl").TabPages[0].Text);
+
+                // The Enabled box unticked, as a click leaves it, and Save pressed at once.
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                grid.BeginEdit(false);
+                var check = (DataGridViewCheckBoxCell)grid.CurrentCell;
+                check.EditingCellFormattedValue = false;
+                check.EditingCellValueChanged = true;
+                Find<Button>(form, "buttonSave").PerformClick();
+            }
+            Assert.Contains("create_always=false", File.ReadAllLines(Path.Combine(folder, "hid2ser.ini")));
             new Hid2Service().Stop();
         }
 
