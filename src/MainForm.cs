@@ -311,8 +311,7 @@ namespace evbelor
             vcomSectionsBindingSource.Add(vcomSection);
             vcomSectionsBindingSource.Position = vcomSectionsBindingSource.IndexOf(vcomSection);
             // Mono's BindingSource does not raise CurrentChanged for the first item of an empty list.
-            showConfigControls(false);
-            updateControlStatus();
+            vcomSectionsBindingSource_CurrentChanged(vcomSectionsBindingSource, EventArgs.Empty);
         }
 
         private void buttonRemove_Click(object sender, EventArgs e)
