@@ -33,7 +33,8 @@ namespace evbelor
 
             _hid2Service = hid2Service;
             _config = config;
-            // Snapshot for Cancel, since the bound combo writes each pick straight into config.
+            // Snapshot for Cancel and the close box, since the bound combo writes each pick straight
+            // into config.
             _savedLogLevel = config.LogLevel;
 
             DataTable dt = new DataTable();
@@ -65,6 +66,16 @@ namespace evbelor
         private void buttonCancel_Click(object sender, EventArgs e)
         {
             _config.LogLevel = _savedLogLevel;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            // The close box also ends the dialog with Cancel, without a click on the button.
+            if (DialogResult != DialogResult.OK)
+            {
+                _config.LogLevel = _savedLogLevel;
+            }
+            base.OnFormClosed(e);
         }
 
         protected override void Dispose(bool disposing)

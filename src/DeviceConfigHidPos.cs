@@ -16,9 +16,10 @@ namespace evbelor
         public DeviceConfigHidPos(DeviceConfigHidPos deviceConfig)
             : base(deviceConfig)
         {
+            // Hardware first, since its setter puts in its own default IDs.
+            Hardware = deviceConfig.Hardware;
             VendorId = deviceConfig.VendorId;
             ProductId = deviceConfig.ProductId;
-            Hardware = deviceConfig.Hardware;
         }
 
         #region Properties
@@ -83,7 +84,7 @@ namespace evbelor
         protected bool ValidateHidId(string hidId)
         {
             Validator v = new Validator(hidId);
-            if (!v.Validate(@"^[a-zA-Z0-9]{1,4}$"))
+            if (!v.Validate(@"^[a-fA-F0-9]{1,4}$"))
             {
                 ValidationResult = "Please enter a 4 digit hex value!";
                 return false;

@@ -53,8 +53,8 @@ namespace evbelor
 			}
 		}
 
-		private short _port;
-		public short Port
+		private int _port;
+		public int Port
 		{
 			get
 			{
@@ -198,7 +198,7 @@ namespace evbelor
 		{
 			return ValidatePort(new Validator(port));
 		}
-		protected bool ValidatePort(short port)
+		protected bool ValidatePort(int port)
 		{
 			return ValidatePort(new Validator(port));
 		}
@@ -284,9 +284,9 @@ namespace evbelor
 
 				if (serverAr.Length > 1)
 				{
-					short port = 0;
-					// A port that does not fit a short leaves the default 10001.
-					if (short.TryParse(serverAr[1], out port))
+					int port = 0;
+					// A port that is not a number, or lies outside 0..65535, leaves the default 10001.
+					if (int.TryParse(serverAr[1], out port))
 					{
 						Port = port;
 					}

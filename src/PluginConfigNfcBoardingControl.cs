@@ -17,8 +17,12 @@ namespace evbelor {
             try {
                 WinSCard winSCard = new WinSCard();
                 winSCard.EstablishContext();
-                readerNames = winSCard.ListReaders();
-                winSCard.ReleaseContext();
+                try {
+                    readerNames = winSCard.ListReaders();
+                }
+                finally {
+                    winSCard.ReleaseContext();
+                }
             }
             catch (Exception) {
             }

@@ -77,12 +77,18 @@ namespace evbelor
                     {
                         _protocol = value;
                         FirePropertyChanged("Protocol");
-                        // Raises DeviceConfigDesc, while the other setters raise PluginConfigDesc,
-                        // so listeners of PluginConfigDesc are not told of a protocol change here.
-                        FirePropertyChanged("DeviceConfigDesc");
+                        FirePropertyChanged("PluginConfigDesc");
                     }
                 }
             }
+        }
+        /// <summary>
+        /// The protocol set by Clear and used by Reload when none is stored; PluginConfigConverter
+        /// swaps in one of its own.
+        /// </summary>
+        protected virtual string DefaultProtocol
+        {
+            get { return "Default"; }
         }
         protected bool ValidateFile(string file)
         {
@@ -167,7 +173,7 @@ namespace evbelor
 
             // Stored values go through the setters, so a stored value that fails validation leaves
             // the value set by Clear in place.
-            Protocol = GetModelValue("protocol", "Default");
+            Protocol = GetModelValue("protocol", DefaultProtocol);
             LogFile = GetModelValue("log_file", "C:\\DataStreamSplitter.log");
             // Stored as int and narrowed to short here; the setter then keeps it only if it lies
             // in 0..4.
@@ -188,7 +194,7 @@ namespace evbelor
         public override void Clear()
         {
             _logLevel = 0;
-            _protocol = "Default";
+            _protocol = DefaultProtocol;
             _logFile = "C:\\DataStreamSplitter.log";
             base.Clear();
         }
@@ -208,9 +214,12 @@ namespace evbelor
         public PluginConfigConverter(PluginConfigConverter pluginConfig) : base(pluginConfig)
         {
         }
+        protected override string DefaultProtocol
+        {
+            get { return "None"; }
+        }
         /// <summary>
-        /// Only "None" and "Arinc_AirCUS" are accepted, so Reload's fallback "Default" and Clear's
-        /// "Default" never pass this check or Validate.
+        /// Only "None" and "Arinc_AirCUS" are accepted.
         /// </summary>
         protected override bool ValidateProtocol(string protocol)
         {

@@ -234,7 +234,7 @@ namespace evbelor
             
             message.AppendLine(removed);
             // Set on the worker thread and read in RunWorkerCompleted on the UI thread; if DoWork
-            // throws, it stays null and no box is shown.
+            // throws, it stays null and the error is shown instead.
             _rebuildMessage = message.ToString();
         }
 
@@ -243,6 +243,10 @@ namespace evbelor
             if (_rebuildMessage != null)
             {
                 MessageBox.Show(this, _rebuildMessage, "Rebuild VSP Results", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            if (e.Error != null)
+            {
+                MessageBox.Show(this, e.Error.Message, "Rebuild VSP Results", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // Cleared so a later run never shows a stale result.
             _rebuildMessage = null;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using evbelor;
 using Xunit;
@@ -25,6 +26,8 @@ namespace evbelor.Tests
             network.Server = "scanner.local";
             network.Channel = 3;
             Assert.Equal("scanner.local:10001 [Channel 3]", network.DeviceConfigDesc);
+            network.Load(new Dictionary<string, string> { { "server", "scanner.local:40000" } }, false);
+            Assert.Equal(40000, network.Port);
         }
 
         [Fact]
@@ -117,6 +120,12 @@ namespace evbelor.Tests
             Assert.Equal(PluginType.NfcBoarding, clone.PluginType);
             Assert.Equal("COM3", clone.ComPort);
             Assert.NotSame(section.PluginConfig, clone.PluginConfig);
+
+            var converter = new PluginConfigConverter();
+            Assert.True(converter.Validate());
+            converter.Protocol = "Arinc_AirCUS";
+            converter.Load(new Dictionary<string, string>(), true);
+            Assert.Equal("None", converter.Protocol);
         }
     }
 }
