@@ -109,9 +109,7 @@ namespace evbelor
         {
             get
             {
-                string desc;
-                desc = "Protocol: " + TransCfgPool.Find(Translator).TranslatorDesc;
-                return desc;
+                return "Protocol: " + TransCfgPool.Find(Translator).TranslatorDesc;
             }
         }
 
@@ -192,7 +190,6 @@ namespace evbelor
             }
 
             Dictionary<string, string> defaults = DeviceConfigFactory.DeviceTypeDefaults[DeviceType];
-            Dictionary<string, string> matchCodes = DeviceConfigFactory.DeviceTypeMatchCodes[DeviceType];
 
             bool compatable = true;
             compatable = compatable && IsCompatibleModelValue("hardware", modelData);

@@ -375,8 +375,6 @@ namespace evbelor
 				return false;
 			}
 
-			Dictionary<string, string> typeDefaults = DeviceConfigFactory.DeviceTypeDefaults[this.DeviceType];
-			Dictionary<string, string> typeMatchCodes = DeviceConfigFactory.DeviceTypeMatchCodes[this.DeviceType];
 			bool result = true;
 
 			// Checking stops at the first key that does not match.

@@ -33,7 +33,7 @@ namespace evbelor
         
         public bool Exists
         {
-            get { return (_hid2ser == null) ? false : true; }
+            get { return _hid2ser != null; }
         }
 
         public string ServiceVersion

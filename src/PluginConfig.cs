@@ -189,13 +189,11 @@ namespace evbelor {
         /// The base accepts every value and never sets ValidationResult.
         /// </summary>
         public virtual bool Validate(string propertyName, string value) {
-            bool valid = true;
-            return valid;
+            return true;
         }
 
         public virtual bool Validate() {
-            bool valid = true;
-            return valid;
+            return true;
         }
 
         public virtual string ValidationResult { get; protected set; }

@@ -123,8 +123,8 @@ namespace evbelor
         /// </summary>
         protected virtual bool ValidateProtocol(string protocol)
         {
-            List<string> supportedDeviceTypes = new List<string>(PluginConfigFactory.SupportedProtocols);
-            if (!supportedDeviceTypes.Contains(protocol))
+            List<string> supportedProtocols = new List<string>(PluginConfigFactory.SupportedProtocols);
+            if (!supportedProtocols.Contains(protocol))
             {
                 return false;
             }
@@ -183,7 +183,7 @@ namespace evbelor
         {
             SetModelValue("protocol", Protocol);
             SetModelValue("log_file", LogFile);
-            SetModelValue("log_level", (int)LogLevel);
+            SetModelValue("log_level", LogLevel);
             // Model values are written before base.Save so the base class sees the updated
             // entries.
             base.Save();
@@ -223,8 +223,8 @@ namespace evbelor
         /// </summary>
         protected override bool ValidateProtocol(string protocol)
         {
-            List<string> supportedDeviceTypes = new List<string>(SupportedConverter);
-            if (!supportedDeviceTypes.Contains(protocol))
+            List<string> supportedConverter = new List<string>(SupportedConverter);
+            if (!supportedConverter.Contains(protocol))
             {
                 return false;
             }
@@ -251,11 +251,7 @@ namespace evbelor
             get
             {
                 // A new control is built on each read, bound to this instance.
-                Control[] ret =
-                {
-                    new PluginConfigConverterControl(this)
-                };
-                return ret;
+                return new Control[] { new PluginConfigConverterControl(this) };
             }
         }
         public override object Clone()
@@ -268,8 +264,7 @@ namespace evbelor
         }
         public override bool Validate()
         {
-            bool ret = base.Validate();
-            return ret;
+            return base.Validate();
         }
         public override void Reload()
         {

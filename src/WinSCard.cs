@@ -101,7 +101,7 @@ namespace evbelor
                 if (ret == WinSCard_Error.SCARD_S_SUCCESS && size > 2)
                 {
                     string parseTmp = Encoding.ASCII.GetString(readerListRaw).Substring(0, size - 2);
-                    readerList = parseTmp.Split(new char[] { (char)0 });
+                    readerList = parseTmp.Split(new char[] { '\0' });
                 }
             }
             else
